@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+
+/// <summary>
+/// This class has no members at present.
+/// </summary>
+public class FKPClassAndroid
+{
+
+}
