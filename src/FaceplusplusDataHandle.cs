@@ -100,7 +100,7 @@ public class FaceplusplusDataHandle
     /// </summary>
     /// <returns>The face info, or null if the data is invalid.</returns>
     /// <param name="data">Data.</param>
-	private FaceInfo? SerializedTransData(string data)
+	public FaceInfo? SerializedTransData(string data)
     {
         if (string.IsNullOrEmpty(data))
         {
@@ -108,7 +108,7 @@ public class FaceplusplusDataHandle
         }
 
         // Tokens are read in pairs. The first pair is the anchor and the second is the box width
-        // and height. An odd token count or fewer than 3 pairs returns null.
+        // and height; the points start at token 4. An odd token count or fewer than 3 pairs returns null.
         var dataArray = data.Split(' ');
         var length = dataArray.Length / 2;
         if ((dataArray.Length % 2 != 0) || (length < 3))
@@ -130,7 +130,7 @@ public class FaceplusplusDataHandle
         for (var i = 0; i < tranArray.Length; i++)
         {
 			var tran = new Trans();
-            var index = i * 2 + 2;
+            var index = i * 2 + 4;
 			// Points become box-relative: anchor (100,50), box 200x100 and raw (150,100) give
 			// (0.25, 0.5). A zero width or height yields infinity or NaN.
 			tran.x = (float.Parse(dataArray[index]) - anchors.x) /faceRect.width;

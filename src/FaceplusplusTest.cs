@@ -135,8 +135,11 @@ public class FaceplusplusTest : MonoBehaviour
         screenShot.name = userImage.mainTexture.name;        
         yield return StartCoroutine(MonoSingleton<JsonDataRead>.Instance.FaceTokenV3POST(screenShot.EncodeToPNG(), screenShot.name + ".png", false));
 
-        if (MonoSingleton<JsonDataRead>.Instance.GetFaceData()!= null)
-        {            
+        if (MonoSingleton<JsonDataRead>.Instance.IsFace())
+        {
+            oTime = new Stopwatch();
+            oTime.Start();
+            MonoSingleton<JsonDataRead>.Instance.ParseFaceTokenV3();
             FindSimilarFaceData(MonoSingleton<JsonDataRead>.Instance.GetFaceData());            
         }
     }

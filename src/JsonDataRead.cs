@@ -133,6 +133,8 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
         // Stored before the upload so ParseDandmarkJson can later name its .txt file after this
         // image.
         faceTexName = name;
+        // A new image starts a fresh list, as in FaceTokenV3POST.
+        faceValue = null;
         WWWForm form = new WWWForm();
         form.AddField("api_key", FACE_KEY);
         form.AddField("api_secret", FACE_SECRET);
@@ -1102,8 +1104,7 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
         // Split throws here.
         string[] f = faceTexName.Split('.');
         string name = f[0]+".txt";
-        // faceValue is reset only in FaceTokenV3POST, so the points from this reply are appended
-        // to whatever it already holds.
+        // faceValue was reset when this image was uploaded, so the file holds this reply's points.
         WriteTxt(name, faceValue);
     }
 

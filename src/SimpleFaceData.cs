@@ -122,14 +122,14 @@ public class SimpleFaceData : MonoBehaviour {
 
 	private void FindSimilarFaceData(string data){
 		// A null result makes .Value throw below.
-		FaceInfo? fi=FaceDataHandle.Instance.LoadFaceInfoFromStr(data);
+		FaceInfo? fi=FaceplusplusDataHandle.Instance.LoadFaceInfoFromStr(data);
 		for(int i=0;i<faceconfigData.Length;i++){
             // Each listed name must exist as a TextAsset under Resources/FaceData. The per-line
             // Trim strips carriage returns.
             TextAsset heads =Resources.Load("FaceData/" + faceconfigData[i].Trim()) as TextAsset;
-            FaceInfo? fi1 = FaceDataHandle.Instance.SerializedTransData(heads.text);
+            FaceInfo? fi1 = FaceplusplusDataHandle.Instance.SerializedTransData(heads.text);
             
-			double v = FaceDataHandle.Instance.GetLikeInfoByFaceFrame(fi.Value.trans,fi1.Value.trans);
+			double v = FaceplusplusDataHandle.Instance.GetLikeInfoByFaceFrame(fi.Value.trans,fi1.Value.trans);
 			Debug.Log("**********Face="+v);
 			// The comparison is strict, so on a tie the earlier entry wins.
 			if(v < similarityValue_Face){
@@ -138,28 +138,28 @@ public class SimpleFaceData : MonoBehaviour {
 				string headName = faceconfigData[i].Trim()+".assetbundle";
 				similarityValue_FaceName = headName;
 			}
-			v= FaceDataHandle.Instance.GetLikeInfoByEye(fi.Value.trans,fi1.Value.trans);
+			v= FaceplusplusDataHandle.Instance.GetLikeInfoByEye(fi.Value.trans,fi1.Value.trans);
 			Debug.Log("Eye="+v);
 			if(v < similarityValue_Eye){
 				similarityValue_Eye = v;
 				 string headName =faceconfigData[i].Trim()+".assetbundle";
 				similarityValue_EyeName = headName;
 			}
-			v= FaceDataHandle.Instance.GetLikeInfoByEyebrow(fi.Value.trans,fi1.Value.trans);
+			v= FaceplusplusDataHandle.Instance.GetLikeInfoByEyebrow(fi.Value.trans,fi1.Value.trans);
 			Debug.Log("Eyebrow="+v);
 			if(v < similarityValue_Eyebrow){
 				similarityValue_Eyebrow = v;
 				string  headName = faceconfigData[i].Trim()+".assetbundle";
 				similarityValue_EyebrowName = headName;
 			}
-			v= FaceDataHandle.Instance.GetLikeInfoByMouth(fi.Value.trans,fi1.Value.trans);
+			v= FaceplusplusDataHandle.Instance.GetLikeInfoByMouth(fi.Value.trans,fi1.Value.trans);
 			Debug.Log("Mouth="+v);
 			if(v < similarityValue_Mouth){
 				similarityValue_Mouth = v;
 				string headName = faceconfigData[i].Trim()+".assetbundle";
 				similarityValue_MouthName = headName;
 			}
-			v= FaceDataHandle.Instance.GetLikeInfoByNose(fi.Value.trans,fi1.Value.trans);
+			v= FaceplusplusDataHandle.Instance.GetLikeInfoByNose(fi.Value.trans,fi1.Value.trans);
 			Debug.Log("**********Nose="+v);
 			if(v < similarityValue_Nose){
 				similarityValue_Nose = v;
