@@ -51,6 +51,8 @@ namespace UnityEngine
             mouseHeld = false;
             mouseX = 0;
             screen = null;
+            Screen.width = 1280;
+            Screen.height = 720;
         }
 
         /// <summary>Puts a picture on the screen: what the camera shows from now on.</summary>
