@@ -6,6 +6,17 @@ using UnityEngine;
 
 public static class Host
 {
+    /// <summary>The repository's data/ folder, found above the program.</summary>
+    public static string DataFolder
+    {
+        get
+        {
+            string root = System.AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(root, "data", "StreamingAssets"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
+            return Path.Combine(root, "data");
+        }
+    }
+
     /// <summary>Points Application at a data folder (StreamingAssets, PersistentData, Resources) and makes the APK.</summary>
     public static void Setup(string dataFolder, RuntimePlatform platform)
     {

@@ -11,9 +11,7 @@ static class Program
     static void Main(string[] args)
     {
         RuntimePlatform platform = args.Length > 0 ? Enum.Parse<RuntimePlatform>(args[0]) : RuntimePlatform.WindowsEditor;
-        string root = AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(root, "data", "StreamingAssets"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
-        Host.Setup(Path.Combine(root, "data"), platform);
+        Host.Setup(Host.DataFolder, platform);
         Host.BuildScene();
         Engine.Step(1);
         string line;

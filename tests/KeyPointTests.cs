@@ -17,26 +17,18 @@ public class KeyPointTests
         Assert.Null(GameObject.Find("CurrentFace"));
     }
 
-    [Fact]
-    public void WindowsEditorInitialisesThenMatchesAPhoto()
+    /// <summary>WindowsEditor initialises the library at Start; Android needs none and goes through BodyManager.</summary>
+    [Theory]
+    [InlineData(RuntimePlatform.WindowsEditor, "t002")]
+    [InlineData(RuntimePlatform.Android, "t005")]
+    public void PhotoIsMatchedOnBothPlatforms(RuntimePlatform platform, string photo)
     {
-        World.Start();
+        World.Start(platform);
         Engine.Step();
-        Assert.Contains("FKP_Initialize 成功", World.log.ToString());
-        GameObject.Find("SimpleFaceData").SendMessage("InitFKPImagePath", World.Streaming + "/t002.jpg");
+        Assert.Equal(platform == RuntimePlatform.WindowsEditor, World.log.ToString().Contains("FKP_Initialize 成功"));
+        GameObject.Find("SimpleFaceData").SendMessage("InitFKPImagePath", World.Streaming + "/" + photo + ".jpg");
         Engine.Step(1);
-        AssertHead("t002");
-    }
-
-    [Fact]
-    public void AndroidGoesThroughBodyManager()
-    {
-        World.Start(RuntimePlatform.Android);
-        Engine.Step();
-        Assert.DoesNotContain("FKP_Initialize", World.log.ToString());
-        GameObject.Find("SimpleFaceData").SendMessage("InitFKPImagePath", World.Streaming + "/t005.jpg");
-        Engine.Step(1);
-        AssertHead("t005");
+        AssertHead(photo);
     }
 
     [Fact]

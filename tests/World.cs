@@ -12,16 +12,6 @@ static class World
     static string server;
     public static StringWriter log;
 
-    public static string DataFolder
-    {
-        get
-        {
-            string root = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "data", "StreamingAssets"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
-            return Path.Combine(root, "data");
-        }
-    }
-
     /// <summary>The data copy's folders, set by Start.</summary>
     public static string Streaming { get { return Application.streamingAssetsPath; } }
 
@@ -30,9 +20,9 @@ static class World
     {
         Engine.Reset();
         string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-        foreach (string file in Directory.GetFiles(DataFolder, "*", SearchOption.AllDirectories))
+        foreach (string file in Directory.GetFiles(Host.DataFolder, "*", SearchOption.AllDirectories))
         {
-            string to = Path.Combine(data, Path.GetRelativePath(DataFolder, file));
+            string to = Path.Combine(data, Path.GetRelativePath(Host.DataFolder, file));
             Directory.CreateDirectory(Path.GetDirectoryName(to));
             File.Copy(file, to);
         }
