@@ -161,7 +161,7 @@ namespace UnityEngine
         Material instance;
 
         /// <summary>This renderer's own material.</summary>
-        public Material material { get { return instance ?? (instance = new Material()); } set { instance = value; } }
+        public Material material { get { return instance ?? (instance = new Material()); } }
     }
 
     public class MeshRenderer : Renderer { }

@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, Android = 11, LinuxEditor = 16 }
+    public enum RuntimePlatform { WindowsEditor = 7, Android = 11 }
 
     public static class Application
     {
