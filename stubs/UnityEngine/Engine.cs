@@ -85,7 +85,6 @@ namespace UnityEngine
         {
             frame++;
             stepping = true;
-            foreach (var go in objects.ToArray()) Wake(go);
             foreach (var c in Live())
             {
                 if (c.started) continue;
