@@ -68,27 +68,32 @@ public class FaceplusplusTest : MonoBehaviour
             oTime = new Stopwatch();
             oTime.Start();
 
-            //清空面部数据
-            similarityValue_Face = 1000;
-            similarityValue_Eye = 1000;
-            similarityValue_Eyebrow = 1000;
-            similarityValue_Mouth = 1000;
-            similarityValue_Nose = 1000;
-
-            // Shows the placeholder face until the new head is complete.
-            currentFace.gameObject.SetActive(true);
-            // Destroys the previous head's parts so the five-part count in LoadHead starts again
-            // from zero.
-            for (int i = 0; i < faceList.Count; i++)
-            {
-                Destroy(faceList[i]);
-                faceList[i] = null;
-            }            
-            faceList = new List<GameObject>();
-            Resources.UnloadUnusedAssets();
+            ClearFace();
 
             StartCoroutine(LoadHeadTexture(path));
         }
+    }
+
+    private void ClearFace()
+    {
+        //清空面部数据
+        similarityValue_Face = 1000;
+        similarityValue_Eye = 1000;
+        similarityValue_Eyebrow = 1000;
+        similarityValue_Mouth = 1000;
+        similarityValue_Nose = 1000;
+
+        // Shows the placeholder face until the new head is complete.
+        currentFace.gameObject.SetActive(true);
+        // Destroys the previous head's parts so the five-part count in LoadHead starts again
+        // from zero.
+        for (int i = 0; i < faceList.Count; i++)
+        {
+            Destroy(faceList[i]);
+            faceList[i] = null;
+        }            
+        faceList = new List<GameObject>();
+        Resources.UnloadUnusedAssets();
     }
 
     IEnumerator LoadHeadTexture(string url)
@@ -123,6 +128,8 @@ public class FaceplusplusTest : MonoBehaviour
 
     public IEnumerator ScreenCapture()
     {
+        ClearFace();
+
         // ReadPixels needs the frame to be fully rendered, so the capture waits for the end of the
         // frame.
         yield return new WaitForEndOfFrame();

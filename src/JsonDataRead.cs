@@ -251,10 +251,10 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
             float y = 0;
 
             //位置描述
-            x = float.Parse(faces[i]["face_rectangle"]["top"].ToString());
-            // The rectangle is passed as (top, left), then (width, height). The text therefore
-            // starts "top left width height" before the landmark pairs, e.g. "120 85 200 200 ...".
-            y = float.Parse(faces[i]["face_rectangle"]["left"].ToString());
+            x = float.Parse(faces[i]["face_rectangle"]["left"].ToString());
+            // The rectangle is passed as (left, top), then (width, height). The text therefore
+            // starts "left top width height" before the landmark pairs, e.g. "85 120 200 200 ...".
+            y = float.Parse(faces[i]["face_rectangle"]["top"].ToString());
             // Every FaceVec call appends two numbers. The order of the calls below fixes the
             // column order in the saved text file, so reordering them changes the file format.
             FaceVec(x, y);

@@ -37,17 +37,22 @@ public class FaceApiTests
     }
 
     [Fact]
-    public void ScreenCaptureMatchesTheScreenPicture()
+    public void ScreenCaptureMatchesTheStretchedPictureAndReplacesTheLastHead()
     {
         World.StartServer();
         World.Start();
-        // The screen is the photo's size: a scaled picture measures otherwise.
-        Screen.width = 320;
-        Screen.height = 240;
-        Engine.SetScreen(File.ReadAllBytes(World.Streaming + "/t004.jpg"));
+        foreach (string photo in new[] { "t003", "t005" })
+        {
+            Engine.SetScreen(File.ReadAllBytes(World.Streaming + "/" + photo + ".jpg"));
+            GameObject.Find("FaceSwap").SendMessage("ScreenCapture");
+            Engine.Step(1);
+            AssertHead(photo);
+        }
+        Engine.SetScreen(World.Plain());
         GameObject.Find("FaceSwap").SendMessage("ScreenCapture");
         Engine.Step(1);
-        AssertHead("t004");
+        Assert.Empty(World.Children("FaceParent"));
+        Assert.NotNull(GameObject.Find("CurrentFace"));
     }
 
     [Fact]
@@ -62,8 +67,8 @@ public class FaceApiTests
         Assert.True(reader.IsFace());
         reader.ParseFaceTokenV3();
         string[] record = File.ReadAllText(World.Streaming + "/Face++Data/t003.txt").Trim('\uFEFF').Split(' ');
-        // t003's face is an ellipse centred at (150, 100) with radii 35 and 50: top, left, width, height.
-        Assert.Equal(new[] { "50", "115", "71", "101" }, record.Take(4).ToArray());
+        // t003's face is an ellipse centred at (150, 100) with radii 35 and 50: left, top, width, height.
+        Assert.Equal(new[] { "115", "50", "71", "101" }, record.Take(4).ToArray());
         Assert.Equal(172, record.Length);
 
         reader.StartCoroutine(reader.FaceTokenV3POST(Encoding.UTF8.GetBytes("no image"), "x.png", true));

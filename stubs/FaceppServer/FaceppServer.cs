@@ -1,7 +1,10 @@
 // Stand-in for the face-recognition web API (v3 detect, v2 detect and v2 landmark), which can't be had here.
 // Plain detection rule: the background is the colour of the top-left pixel; a pixel belongs to the face
 // when its R, G and B differences from the background add up to more than 60; the face box is the
-// bounding box of those pixels. The landmark points are fixed fractions of the box.
+// bounding box of those pixels. The features are the face's pixels that differ from the face's own colour
+// (the colour at the box's centre) by the same rule; the landmark points, and the v2 eye, mouth and nose
+// positions, are fixed fractions of the features' box (the face box when there are none), so that
+// box-relative points differ from face to face.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -45,7 +48,7 @@ public static class FaceppServer
     {
         WebApplication app = WebApplication.CreateBuilder(args).Build();
         // What v2 detect found, for the landmark call: face_id to the box and the image's size.
-        var faces = new ConcurrentDictionary<string, (Box box, int width, int height)>();
+        var faces = new ConcurrentDictionary<string, (Box features, int width, int height)>();
 
         app.MapPost("/facepp/v3/detect", async (HttpRequest request) =>
         {
@@ -59,7 +62,7 @@ public static class FaceppServer
                     ["face_token"] = Guid.NewGuid().ToString("N"),
                     ["face_rectangle"] = new { top = image.box.top, left = image.box.left, width = image.box.width, height = image.box.height },
                 };
-                if (form["return_landmark"] == "1") face["landmark"] = Landmark(image.box, 1, 1, true);
+                if (form["return_landmark"] == "1") face["landmark"] = Landmark(image.features, 1, 1, true);
                 found.Add(face);
             }
             return Results.Json(new { image_id = Guid.NewGuid().ToString("N"), request_id = Guid.NewGuid().ToString("N"), faces = found });
@@ -73,17 +76,18 @@ public static class FaceppServer
             if (image.box != null)
             {
                 string id = Guid.NewGuid().ToString("N");
-                faces[id] = (image.box, image.width, image.height);
+                faces[id] = (image.features, image.width, image.height);
                 float px = 100f / image.width, py = 100f / image.height;
-                Func<float, float, object> at = (fx, fy) => new { x = (image.box.left + image.box.width * fx) * px, y = (image.box.top + image.box.height * fy) * py };
+                Func<Box, float, float, object> at = (box, fx, fy) => new { x = (box.left + box.width * fx) * px, y = (box.top + box.height * fy) * py };
+                Box features = image.features;
                 found.Add(new
                 {
                     face_id = id,
                     attribute = new { age = new { value = 30, range = 5 }, gender = new { value = "Female", confidence = 50 }, race = new { value = "Asian", confidence = 50 }, smiling = new { value = 50 } },
                     position = new
                     {
-                        center = at(0.5f, 0.5f), eye_left = at(0.3f, 0.35f), eye_right = at(0.7f, 0.35f),
-                        mouth_left = at(0.35f, 0.75f), mouth_right = at(0.65f, 0.75f), nose = at(0.5f, 0.55f),
+                        center = at(image.box, 0.5f, 0.5f), eye_left = at(features, 0.3f, 0.35f), eye_right = at(features, 0.7f, 0.35f),
+                        mouth_left = at(features, 0.35f, 0.75f), mouth_right = at(features, 0.65f, 0.75f), nose = at(features, 0.5f, 0.55f),
                         width = image.box.width * px, height = image.box.height * py,
                     },
                 });
@@ -96,7 +100,7 @@ public static class FaceppServer
             IFormCollection form = await request.ReadFormAsync();
             if (string.IsNullOrEmpty(form["api_key"]) || string.IsNullOrEmpty(form["api_secret"])) return Results.Unauthorized();
             if (!faces.TryGetValue(form["face_id"].ToString(), out var face)) return Results.BadRequest(new { error = "INVALID_FACE_ID" });
-            var landmark = Landmark(face.box, 100f / face.width, 100f / face.height, false);
+            var landmark = Landmark(face.features, 100f / face.width, 100f / face.height, false);
             return Results.Json(new { session_id = Guid.NewGuid().ToString("N"), result = new[] { new { face_id = form["face_id"].ToString(), landmark } } });
         });
         return app;
@@ -115,8 +119,8 @@ public static class FaceppServer
         return points;
     }
 
-    /// <summary>The form, the image in the named field and its face box; or the error to answer with.</summary>
-    static async Task<(IFormCollection, (int width, int height, Box box), IResult)> Read(HttpRequest request, string field)
+    /// <summary>The form, the image in the named field, its face box and features' box; or the error to answer with.</summary>
+    static async Task<(IFormCollection, (int width, int height, Box box, Box features), IResult)> Read(HttpRequest request, string field)
     {
         IFormCollection form = await request.ReadFormAsync();
         if (string.IsNullOrEmpty(form["api_key"]) || string.IsNullOrEmpty(form["api_secret"])) return (form, default, Results.Unauthorized());
@@ -136,19 +140,24 @@ public static class FaceppServer
         {
         }
         if (image == null) return (form, default, Results.BadRequest(new { error = "INVALID_IMAGE_FORMAT" }));
-        return (form, (image.Width, image.Height, Detect(image)), null);
+        Box box = Detect(image, new Box(0, 0, image.Width, image.Height), 0, -1);
+        if (box == null) return (form, (image.Width, image.Height, null, null), null);
+        int centre = ((box.top + box.height / 2) * image.Width + box.left + box.width / 2) * 3;
+        return (form, (image.Width, image.Height, box, Detect(image, box, 0, centre) ?? box), null);
     }
 
-    static Box Detect(ImageResult image)
+    /// <summary>The bounding box of the pixels inside `within` that differ from pixel `from` and, unless
+    /// `also` is -1, from pixel `also` too (pixels are given by their index into the data).</summary>
+    static Box Detect(ImageResult image, Box within, int from, int also)
     {
         byte[] p = image.Data;
         int left = image.Width, top = image.Height, right = -1, bottom = -1;
-        for (int y = 0; y < image.Height; y++)
+        for (int y = within.top; y < within.top + within.height; y++)
         {
-            for (int x = 0; x < image.Width; x++)
+            for (int x = within.left; x < within.left + within.width; x++)
             {
                 int i = (y * image.Width + x) * 3;
-                if (Math.Abs(p[i] - p[0]) + Math.Abs(p[i + 1] - p[1]) + Math.Abs(p[i + 2] - p[2]) <= 60) continue;
+                if (!Differs(p, i, from) || (also >= 0 && !Differs(p, i, also))) continue;
                 left = Math.Min(left, x);
                 right = Math.Max(right, x);
                 top = Math.Min(top, y);
@@ -156,5 +165,10 @@ public static class FaceppServer
             }
         }
         return right < 0 ? null : new Box(left, top, right - left + 1, bottom - top + 1);
+    }
+
+    static bool Differs(byte[] p, int i, int j)
+    {
+        return Math.Abs(p[i] - p[j]) + Math.Abs(p[i + 1] - p[j + 1]) + Math.Abs(p[i + 2] - p[j + 2]) > 60;
     }
 }
