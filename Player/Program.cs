@@ -17,6 +17,7 @@ static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
+            line = line.Split('#')[0];
             string[] word = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
             if (word.Length == 0) continue;
             if (word[0] == "quit") break;
@@ -68,8 +69,31 @@ static class Program
 
     static void Print(Transform t, string indent)
     {
-        Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + " " + t.position + " "
-            + string.Join(", ", t.gameObject.GetComponents<Component>().Select(c => c.GetType().Name)));
+        Quaternion r = t.rotation;
+        Console.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)") + " " + t.position
+            + " rotation " + Round(r.x, r.y, r.z, r.w) + " "
+            + string.Join(", ", t.gameObject.GetComponents<Component>().Select(c => c.GetType().Name + State(c))));
         for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), indent + "  ");
+    }
+
+    static string Round(params float[] values) { return "(" + string.Join(", ", values.Select(v => Math.Round(v, 3))) + ")"; }
+
+    /// <summary>What a screen or a speaker would show of a component.</summary>
+    static string State(Component c)
+    {
+        switch (c)
+        {
+            case Camera camera:
+                Rect rect = camera.rect;
+                return " [rect " + Round(rect.x, rect.y, rect.width, rect.height) + ", size " + Math.Round(camera.orthographicSize, 3)
+                    + (camera.enabled ? ", enabled]" : ", disabled]");
+            case AudioSource audio:
+                return audio.isPlaying ? " [playing " + audio.clip.name + "]" : "";
+            case SkinnedMeshRenderer skin:
+                var weights = skin.blendShapeWeights.Where(w => w.Value != 0).OrderBy(w => w.Key).Select(w => "shape " + w.Key + " = " + w.Value);
+                return weights.Any() ? " [" + string.Join(", ", weights) + "]" : "";
+            default:
+                return "";
+        }
     }
 }

@@ -175,6 +175,9 @@ namespace UnityEngine
 
         public void SetBlendShapeWeight(int index, float value) { weights[index] = value; }
         public float GetBlendShapeWeight(int index) { return weights.TryGetValue(index, out float w) ? w : 0; }
+
+        /// <summary>For hosts: the weights that were set, by blend shape index.</summary>
+        public IReadOnlyDictionary<int, float> blendShapeWeights { get { return weights; } }
     }
 
     public class Camera : Behaviour
