@@ -140,15 +140,15 @@ public static class FaceppServer
         {
         }
         if (image == null) return (form, default, Results.BadRequest(new { error = "INVALID_IMAGE_FORMAT" }));
-        Box box = Detect(image, new Box(0, 0, image.Width, image.Height), 0, -1);
+        Box box = Detect(image, new Box(0, 0, image.Width, image.Height), -1);
         if (box == null) return (form, (image.Width, image.Height, null, null), null);
         int centre = ((box.top + box.height / 2) * image.Width + box.left + box.width / 2) * 3;
-        return (form, (image.Width, image.Height, box, Detect(image, box, 0, centre) ?? box), null);
+        return (form, (image.Width, image.Height, box, Detect(image, box, centre) ?? box), null);
     }
 
-    /// <summary>The bounding box of the pixels inside `within` that differ from pixel `from` and, unless
-    /// `also` is -1, from pixel `also` too (pixels are given by their index into the data).</summary>
-    static Box Detect(ImageResult image, Box within, int from, int also)
+    /// <summary>The bounding box of the pixels inside `within` that differ from the background (the top-left
+    /// pixel) and, unless `also` is -1, from pixel `also` too (given by its index into the data).</summary>
+    static Box Detect(ImageResult image, Box within, int also)
     {
         byte[] p = image.Data;
         int left = image.Width, top = image.Height, right = -1, bottom = -1;
@@ -157,7 +157,7 @@ public static class FaceppServer
             for (int x = within.left; x < within.left + within.width; x++)
             {
                 int i = (y * image.Width + x) * 3;
-                if (!Differs(p, i, from) || (also >= 0 && !Differs(p, i, also))) continue;
+                if (!Differs(p, i, 0) || (also >= 0 && !Differs(p, i, also))) continue;
                 left = Math.Min(left, x);
                 right = Math.Max(right, x);
                 top = Math.Min(top, y);
