@@ -42,9 +42,7 @@ public class FKPClassPC
             UnityEngine.Debug.Log("FKP_Initialize 失败！！！");
         }
         oTime.Stop();
-        // Elapsed.Seconds is only the seconds part of the time, so a run longer than a minute
-        // reads too low.
-        UnityEngine.Debug.LogWarning("InitFKP 用时 = " + oTime.Elapsed.Seconds + "秒" + oTime.Elapsed.Milliseconds + "毫秒");
+        UnityEngine.Debug.LogWarning("InitFKP 用时 = " + (int)oTime.Elapsed.TotalSeconds + "秒" + oTime.Elapsed.Milliseconds + "毫秒");
 
     }
     /// <summary>

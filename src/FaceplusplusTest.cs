@@ -98,6 +98,8 @@ public class FaceplusplusTest : MonoBehaviour
 
     IEnumerator LoadHeadTexture(string url)
     {
+        // The list that ClearFace made for this photo: a newer photo replaces it.
+        List<GameObject> parts = faceList;
         WWW www = new WWW(url);
         yield return www;
         if (string.IsNullOrEmpty(www.error))
@@ -114,9 +116,9 @@ public class FaceplusplusTest : MonoBehaviour
             oTime.Stop();
             UnityEngine.Debug.LogWarning("网络请求 用时 = " + oTime.Elapsed.Seconds + "秒" + oTime.Elapsed.Milliseconds + "毫秒");
 
-            // Without a detected face, nothing is matched and the stopwatch stays stopped from the
-            // request timing.
-            if (MonoSingleton<JsonDataRead>.Instance.IsFace())
+            // Without a detected face, or once a newer photo has started, nothing is matched and the
+            // stopwatch stays stopped from the request timing.
+            if (MonoSingleton<JsonDataRead>.Instance.IsFace() && parts == faceList)
             {
                 oTime = new Stopwatch();
                 oTime.Start();
@@ -129,6 +131,7 @@ public class FaceplusplusTest : MonoBehaviour
     public IEnumerator ScreenCapture()
     {
         ClearFace();
+        List<GameObject> parts = faceList;
 
         // ReadPixels needs the frame to be fully rendered, so the capture waits for the end of the
         // frame.
@@ -142,7 +145,7 @@ public class FaceplusplusTest : MonoBehaviour
         screenShot.name = userImage.mainTexture.name;        
         yield return StartCoroutine(MonoSingleton<JsonDataRead>.Instance.FaceTokenV3POST(screenShot.EncodeToPNG(), screenShot.name + ".png", false));
 
-        if (MonoSingleton<JsonDataRead>.Instance.IsFace())
+        if (MonoSingleton<JsonDataRead>.Instance.IsFace() && parts == faceList)
         {
             oTime = new Stopwatch();
             oTime.Start();
@@ -290,10 +293,16 @@ public class FaceplusplusTest : MonoBehaviour
     //加载头部模型
     IEnumerator LoadHead(string url)
     {
+        List<GameObject> parts = faceList;
         string newpath = Application.streamingAssetsPath + "/HeadModel/" + url;
         UnityEngine.Debug.Log(newpath);
         WWW www = new WWW(newpath);
         yield return www;
+        // A part of a head that a newer photo has replaced joins nothing.
+        if (parts != faceList)
+        {
+            yield break;
+        }
         if (string.IsNullOrEmpty(www.error))
         {
             GameObject obj = GameObject.Instantiate(www.assetBundle.mainAsset) as GameObject;            

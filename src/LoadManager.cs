@@ -277,6 +277,7 @@ public class LoadManager : MonoBehaviour{
         T2D.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         T2D.Apply();
         byte[] _by = T2D.EncodeToJPG();
+        Destroy(T2D);
         // Every shot overwrites the same file.
         string filePath = Application.persistentDataPath + "/photo.jpg";
         System.IO.File.WriteAllBytes(filePath, _by);

@@ -13,7 +13,8 @@ public class SimpleFaceData : MonoBehaviour {
 
 	/// <summary>
 	/// Lower scores mean closer. InitFKPImagePath resets these to 10, so a part is chosen only if
-	/// some entry scores under 10; otherwise its name keeps its previous value.
+	/// some entry scores under 10; otherwise its name keeps its previous value, and a part with no
+	/// name yet takes the closest entry.
 	/// </summary>
 	private double similarityValue_Face = 10000;
 	private double similarityValue_Eye = 10000;
@@ -132,7 +133,7 @@ public class SimpleFaceData : MonoBehaviour {
 			double v = FaceplusplusDataHandle.Instance.GetLikeInfoByFaceFrame(fi.Value.trans,fi1.Value.trans);
 			Debug.Log("**********Face="+v);
 			// The comparison is strict, so on a tie the earlier entry wins.
-			if(v < similarityValue_Face){
+			if(v < similarityValue_Face || similarityValue_FaceName == null){
 				similarityValue_Face = v;
 				// The ".assetbundle" suffix gives ModelName a dot to split on.
 				string headName = faceconfigData[i].Trim()+".assetbundle";
@@ -140,28 +141,28 @@ public class SimpleFaceData : MonoBehaviour {
 			}
 			v= FaceplusplusDataHandle.Instance.GetLikeInfoByEye(fi.Value.trans,fi1.Value.trans);
 			Debug.Log("Eye="+v);
-			if(v < similarityValue_Eye){
+			if(v < similarityValue_Eye || similarityValue_EyeName == null){
 				similarityValue_Eye = v;
 				 string headName =faceconfigData[i].Trim()+".assetbundle";
 				similarityValue_EyeName = headName;
 			}
 			v= FaceplusplusDataHandle.Instance.GetLikeInfoByEyebrow(fi.Value.trans,fi1.Value.trans);
 			Debug.Log("Eyebrow="+v);
-			if(v < similarityValue_Eyebrow){
+			if(v < similarityValue_Eyebrow || similarityValue_EyebrowName == null){
 				similarityValue_Eyebrow = v;
 				string  headName = faceconfigData[i].Trim()+".assetbundle";
 				similarityValue_EyebrowName = headName;
 			}
 			v= FaceplusplusDataHandle.Instance.GetLikeInfoByMouth(fi.Value.trans,fi1.Value.trans);
 			Debug.Log("Mouth="+v);
-			if(v < similarityValue_Mouth){
+			if(v < similarityValue_Mouth || similarityValue_MouthName == null){
 				similarityValue_Mouth = v;
 				string headName = faceconfigData[i].Trim()+".assetbundle";
 				similarityValue_MouthName = headName;
 			}
 			v= FaceplusplusDataHandle.Instance.GetLikeInfoByNose(fi.Value.trans,fi1.Value.trans);
 			Debug.Log("**********Nose="+v);
-			if(v < similarityValue_Nose){
+			if(v < similarityValue_Nose || similarityValue_NoseName == null){
 				similarityValue_Nose = v;
 				string headName = faceconfigData[i].Trim()+".assetbundle";
 				similarityValue_NoseName = headName;

@@ -69,9 +69,8 @@ public class Test : MonoBehaviour
     {
         Debug.Log(PathCloth);
         WWW www = new WWW(PathCloth);
-        // This reads text before the yield, so the request may not have finished yet.
-        Debug.Log(www.text);
         yield return www;
+        Debug.Log(www.text);
         Debug.Log("111");
         if (www.isDone)
         {

@@ -34,6 +34,17 @@ public class FaceApiTests
         Assert.Equal("t002", World.Get<UITexture>("UserImage").mainTexture.name);
         Assert.True(File.Exists(Application.persistentDataPath + "/mb_photo.png"));
         AssertHead("t002");
+
+        // Clicked again while the last photo's parts load (2 frames on) or its reply waits to be
+        // read (1 frame on): only the newest head is built.
+        for (int frames = 2; frames > 0; frames--)
+        {
+            Engine.Click(100, 100);
+            for (int i = 0; i < frames; i++) Engine.Step();
+            Engine.Click(100, 100);
+            Engine.Step(1);
+            AssertHead(World.Get<UITexture>("UserImage").mainTexture.name);
+        }
     }
 
     [Fact]

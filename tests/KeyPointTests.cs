@@ -32,6 +32,24 @@ public class KeyPointTests
     }
 
     [Fact]
+    public void FirstPhotoWithNoRecordUnder10TakesTheClosest()
+    {
+        // t000, the only record, with a 1 x 1 box: its points lie far from every photo's.
+        World.Start(prepare: data =>
+        {
+            File.WriteAllText(data + "/Resources/FaceData/mainFace.txt", "t000");
+            string path = data + "/Resources/FaceData/t000.txt";
+            string[] record = File.ReadAllText(path).Split(' ');
+            record[2] = record[3] = "1";
+            File.WriteAllText(path, string.Join(" ", record));
+        });
+        Engine.Step();
+        GameObject.Find("SimpleFaceData").SendMessage("InitFKPImagePath", World.Streaming + "/t002.jpg");
+        Engine.Step(1);
+        AssertHead("t000");
+    }
+
+    [Fact]
     public void NoFaceOrNoImageMatchesNothing()
     {
         World.Start(prepare: data => Directory.Delete(data + "/StreamingAssets/DLLData", true));
