@@ -5,7 +5,7 @@ using System.IO;
 using System.Collections.Generic;
 using LitJson;
 
-public class FaceDandmark
+public class FaceLandmark
 {
 	public string session_id;
 	public List<Landmark> landmark = new List<Landmark>();
@@ -18,13 +18,13 @@ public class FaceDetect
 	public string img_id;
 	public string session_id;
 	public string url;
-	public List<FacePostion> facePostion = new List<FacePostion>();
+	public List<FacePosition> facePosition = new List<FacePosition>();
 }
 
 public class FaceJsonData
 {
 	public FaceDetect faceJson = new FaceDetect ();
-	public FaceDandmark faceDandmark = new FaceDandmark(); 
+	public FaceLandmark faceLandmark = new FaceLandmark(); 
 }
 
 /// <summary>

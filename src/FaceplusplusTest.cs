@@ -182,9 +182,9 @@ public class FaceplusplusTest : MonoBehaviour
         yield return StartCoroutine(MonoSingleton<JsonDataRead>.Instance.POST("img", screenShot.EncodeToPNG(), screenShot.name + ".png", "image/png"));
 
         // An empty position list means no face was found in the upload.
-        if (SingletonProvider<FaceJsonData>.Instance.faceJson.facePostion.Count != 0)
+        if (SingletonProvider<FaceJsonData>.Instance.faceJson.facePosition.Count != 0)
         {            
-            yield return StartCoroutine(MonoSingleton<JsonDataRead>.Instance.DANDMARK(SingletonProvider<FaceJsonData>.Instance.faceJson.facePostion[0].face_id));
+            yield return StartCoroutine(MonoSingleton<JsonDataRead>.Instance.LANDMARK(SingletonProvider<FaceJsonData>.Instance.faceJson.facePosition[0].face_id));
         }
         else
         {
@@ -359,7 +359,7 @@ public class FaceplusplusTest : MonoBehaviour
 
 }
 
-public class FacePostion
+public class FacePosition
 {
     public Vector2 center;
     public Vector2 eye_left;

@@ -23,7 +23,7 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
     string DetectV3 = "https://api-cn.faceplusplus.com/facepp/v3/detect";
 
     string URL_DETECT = "https://apicn.faceplusplus.com/v2/detection/detect?";
-    string URL_Dandmark = "https://apicn.faceplusplus.com/v2/detection/landmark?";
+    string URL_Landmark = "https://apicn.faceplusplus.com/v2/detection/landmark?";
 
     /// <summary>
     /// Space-separated list of every number passed to FaceVec since the last reset. GetFaceData
@@ -130,7 +130,7 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
     public IEnumerator POST(string key, byte[] bytes, string name, string type)
     {
         Debug.Log("提交 二进制图片 数据");
-        // Stored before the upload so ParseDandmarkJson can later name its .txt file after this
+        // Stored before the upload so ParseLandmarkJson can later name its .txt file after this
         // image.
         faceTexName = name;
         // A new image starts a fresh list, as in FaceTokenV3POST.
@@ -240,7 +240,7 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
 
         // The landmark list is replaced, not cleared. Anyone holding the old list keeps the old
         // points.
-        SingletonProvider<FaceJsonData>.Instance.faceDandmark.landmark = new List<Landmark>();
+        SingletonProvider<FaceJsonData>.Instance.faceLandmark.landmark = new List<Landmark>();
 
         JsonData faces = fjson["faces"];
         // One Landmark is built per face in the reply's order, so landmark[i] matches faces[i].
@@ -603,7 +603,7 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
             FaceVec(x, y);
             // Added only after all points parse. A missing key throws before this line, so no
             // partial Landmark is added.
-            SingletonProvider<FaceJsonData>.Instance.faceDandmark.landmark.Add(lm);
+            SingletonProvider<FaceJsonData>.Instance.faceLandmark.landmark.Add(lm);
         }
 
         // The file is written once after all faces, so it holds the numbers for every face back to
@@ -623,7 +623,7 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
     /// Converts a point given in percent of the image to pixels. For example, (25, 50) on a 200×100
     /// texture gives (50, 50).
     /// </summary>
-    Vector2 TexPintPos(Vector2 vec, Texture2D tex)
+    Vector2 TexPointPos(Vector2 vec, Texture2D tex)
 	{
         Vector2 pos = Vector2.zero;
         pos.x = (vec.x / (float)100) * tex.width;
@@ -659,7 +659,7 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
         JsonData faces = fjson["face"];
         for (int i = 0; i < faces.Count; i++)
         {
-            FacePostion fpos = new FacePostion();
+            FacePosition fpos = new FacePosition();
             // Attribute values are kept as their JSON text, not converted to numbers.
             fpos.age = faces[i]["attribute"]["age"]["value"].ToString();
             fpos.gender = faces[i]["attribute"]["gender"]["value"].ToString();
@@ -691,33 +691,33 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
             fpos.height = y;
             fpos.face_id = faces[i]["face_id"].ToString();
 
-            // Nothing here empties facePostion. It relies on the new FaceDetect created above to
+            // Nothing here empties facePosition. It relies on the new FaceDetect created above to
             // start the list over.
-            SingletonProvider<FaceJsonData>.Instance.faceJson.facePostion.Add(fpos);
+            SingletonProvider<FaceJsonData>.Instance.faceJson.facePosition.Add(fpos);
         }
 
     }
 
     //*********** 脸部关键点解析
-    public void Dandmark(string face_id)
+    public void Landmark(string face_id)
     {
-       StartCoroutine(DANDMARK(face_id));
+       StartCoroutine(LANDMARK(face_id));
     }
 
     /// <summary>
     /// Requests the landmark points for a face_id from an earlier detect call. On success, it
     /// parses them and writes the text file.
     /// </summary>
-    public IEnumerator DANDMARK(string face_id)
+    public IEnumerator LANDMARK(string face_id)
     {
         Debug.Log("提交 图片 脸的ID");
         WWWForm form = new WWWForm();
         form.AddField("api_key", FACE_KEY);
         form.AddField("api_secret", FACE_SECRET);
         form.AddField("face_id", face_id);
-        // The "83p" type matches the landmark names read in ParseDandmarkJson.
+        // The "83p" type matches the landmark names read in ParseLandmarkJson.
         form.AddField("type", "83p");
-        WWW www = new WWW(URL_Dandmark, form);
+        WWW www = new WWW(URL_Landmark, form);
 
         yield return www;
 
@@ -730,7 +730,7 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
         {
             strResult = www.text;
 
-            ParseDandmarkJson(strResult);
+            ParseLandmarkJson(strResult);
         }
 
         Debug.Log("完成");
@@ -739,15 +739,15 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
     /// <summary>
     /// 解析 脸部 关键数据
     /// </summary>
-    public void ParseDandmarkJson(string txt)
+    public void ParseLandmarkJson(string txt)
     {
         Debug.Log("86 = "+ txt);
         JsonData fjson = JsonMapper.ToObject(txt);
-        SingletonProvider<FaceJsonData>.Instance.faceDandmark.session_id = fjson["session_id"].ToString();
+        SingletonProvider<FaceJsonData>.Instance.faceLandmark.session_id = fjson["session_id"].ToString();
 
         JsonData jres = fjson["result"];
         // The list is replaced so each reply yields exactly one Landmark per entry in "result".
-        SingletonProvider<FaceJsonData>.Instance.faceDandmark.landmark = new List<Landmark>();
+        SingletonProvider<FaceJsonData>.Instance.faceLandmark.landmark = new List<Landmark>();
 
         // Point order and FaceVec calls match ParseFaceTokenV3, so files from both paths share the
         // same column layout after the rectangle numbers, which only that path writes.
@@ -1096,7 +1096,7 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
             lm.mouth_lower_lip_left_contour1 = new Vector2(x, y);
             FaceVec(x, y);
 
-            SingletonProvider<FaceJsonData>.Instance.faceDandmark.landmark.Add(lm);
+            SingletonProvider<FaceJsonData>.Instance.faceLandmark.landmark.Add(lm);
         }
 
         Debug.Log(faceTexName);

@@ -100,10 +100,10 @@ public class FaceApiTests
             Engine.Step(1);
         }
         FaceJsonData data = SingletonProvider<FaceJsonData>.Instance;
-        FacePostion face = data.faceJson.facePostion.Single();
+        FacePosition face = data.faceJson.facePosition.Single();
         Assert.Equal(100f * 100 / 320, face.center.x, 0);
-        Assert.Single(data.faceDandmark.landmark);
-        Assert.NotEqual(0, data.faceDandmark.landmark[0].nose_tip.x);
+        Assert.Single(data.faceLandmark.landmark);
+        Assert.NotEqual(0, data.faceLandmark.landmark[0].nose_tip.x);
         // Each upload starts a fresh list: 84 points of this photo alone.
         Assert.Equal(168, File.ReadAllText(World.Streaming + "/Face++Data/t001.txt").Trim('\uFEFF').Split(' ').Length);
     }
