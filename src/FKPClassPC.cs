@@ -56,7 +56,6 @@ public class FKPClassPC
         //n_face初始化
         FKPOutInfo n_face = new FKPOutInfo();
         ret = FKP_ImagePath_Analyze(texPath, ref n_face);
-        int i = 0;
         // The face data is reset on every call, so after a failure or no face GetFaceData returns
         // null.
         faceData = null;
@@ -88,12 +87,10 @@ public class FKPClassPC
                 faceData += " " + point2_rb.y;
 
                 // 68 must match the SizeConst of FKPOutInfo.points.
-                for (i = 0; i < 68; i++)
+                for (int i = 0; i < 68; i++)
                 {
-                    point2_lt.x = n_face.points[i].x;
-                    point2_lt.y = n_face.points[i].y;
-                    faceData += " " + point2_lt.x;
-                    faceData += " " + point2_lt.y;
+                    faceData += " " + n_face.points[i].x;
+                    faceData += " " + n_face.points[i].y;
                 }
             }
             UnityEngine.Debug.Log("----FKP_ImagePath_Analyze------算法执行成功--------！");

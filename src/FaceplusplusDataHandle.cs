@@ -60,15 +60,12 @@ public class FaceplusplusDataHandle
     /// <returns>The face info.</returns>
     public FaceInfo? LoadFaceInfo(string path)
     {
-        var str = LoadTextData(path);
-        var transInfo = LoadFaceInfoFromStr(str);
-        return transInfo;
+        return LoadFaceInfoFromStr(LoadTextData(path));
     }
 
     public FaceInfo? LoadFaceInfoFromStr(string faceData)
     {
-        var transInfo = SerializedTransData(faceData);
-        return transInfo;
+        return SerializedTransData(faceData);
     }
 
     /// <summary>

@@ -105,7 +105,7 @@ public class FaceplusplusTest : MonoBehaviour
         if (string.IsNullOrEmpty(www.error))
         {                        
             userImage.mainTexture = www.texture;
-            screenShot = www.texture as Texture2D;
+            screenShot = www.texture;
             SetTexColor(screenShot);
 
             screenShot.name = userImage.mainTexture.name;            
@@ -201,10 +201,7 @@ public class FaceplusplusTest : MonoBehaviour
 
         foreach (var item in files)
         {
-            // The name is only used to read its extension, so this FileInfo never refers to the
-            // real file's location.
-            FileInfo file = new FileInfo(item.Name);
-            if (file.Extension.Equals(".txt"))
+            if (item.Extension.Equals(".txt"))
             {
                 FaceInfo? le2 = FaceplusplusDataHandle.Instance.LoadFaceInfo(Application.streamingAssetsPath + "/Face++Data/" + item.Name);
                 // Assumes both records parsed. A null result throws when .Value is read and stops
@@ -216,38 +213,33 @@ public class FaceplusplusTest : MonoBehaviour
                 if (similarityValue < similarityValue_Face)
                 {
                     similarityValue_Face = similarityValue;
-                    // Only the first "txt" in the file name is replaced, so a record name
-                    // containing "txt" elsewhere gives a wrong bundle name.
-                    string newStr = item.Name.Replace("txt", "assetbundle");
-                    similarityValue_FaceName = newStr;
+                    // Every "txt" in the file name is replaced, so a record name containing "txt"
+                    // elsewhere gives a wrong bundle name.
+                    similarityValue_FaceName = item.Name.Replace("txt", "assetbundle");
                 }
                 similarityValue = FaceplusplusDataHandle.Instance.GetLikeInfoByEye(le.Value.trans, le2.Value.trans);
                 if (similarityValue < similarityValue_Eye)
                 {
                     similarityValue_Eye = similarityValue;
-                    string newStr = item.Name.Replace("txt", "assetbundle");
-                    similarityValue_EyeName = newStr;                    
+                    similarityValue_EyeName = item.Name.Replace("txt", "assetbundle");
                 }
                 similarityValue = FaceplusplusDataHandle.Instance.GetLikeInfoByEyebrow(le.Value.trans, le2.Value.trans);
                 if (similarityValue < similarityValue_Eyebrow)
                 {
                     similarityValue_Eyebrow = similarityValue;
-                    string newStr = item.Name.Replace("txt", "assetbundle");
-                    similarityValue_EyebrowName = newStr;
+                    similarityValue_EyebrowName = item.Name.Replace("txt", "assetbundle");
                 }
                 similarityValue = FaceplusplusDataHandle.Instance.GetLikeInfoByMouth(le.Value.trans, le2.Value.trans);
                 if (similarityValue < similarityValue_Mouth)
                 {
                     similarityValue_Mouth = similarityValue;
-                    string newStr = item.Name.Replace("txt", "assetbundle");
-                    similarityValue_MouthName = newStr;                    
+                    similarityValue_MouthName = item.Name.Replace("txt", "assetbundle");
                 }
                 similarityValue = FaceplusplusDataHandle.Instance.GetLikeInfoByNose(le.Value.trans, le2.Value.trans);
                 if (similarityValue < similarityValue_Nose)
                 {
                     similarityValue_Nose = similarityValue;
-                    string newStr = item.Name.Replace("txt", "assetbundle");
-                    similarityValue_NoseName = newStr;
+                    similarityValue_NoseName = item.Name.Replace("txt", "assetbundle");
                 }
             }
         }
@@ -286,8 +278,7 @@ public class FaceplusplusTest : MonoBehaviour
         // becomes "t003_yanjing.assetbundle". Only the text before the first dot and the text
         // between the first and second dots are kept, so a name with no dot throws and extra dots
         // are dropped.
-        mName = newArr[0] + wg + newArr[1];
-        return mName;
+        return newArr[0] + wg + newArr[1];
     }
 
     //加载头部模型

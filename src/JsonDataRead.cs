@@ -612,9 +612,7 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
         {
             // Only the part before the first dot is kept. For example, "img.01.png" gives
             // "img.txt", and a name with no dot gives "name.txt".
-            string[] f = faceTexName.Split('.');
-            string name = f[0] + ".txt";
-            WriteTxt(name, faceValue);
+            WriteTxt(faceTexName.Split('.')[0] + ".txt", faceValue);
         }
 
     }
@@ -626,8 +624,8 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
     Vector2 TexPointPos(Vector2 vec, Texture2D tex)
 	{
         Vector2 pos = Vector2.zero;
-        pos.x = (vec.x / (float)100) * tex.width;
-        pos.y = (vec.y / (float)100) * tex.height;
+        pos.x = (vec.x / 100f) * tex.width;
+        pos.y = (vec.y / 100f) * tex.height;
         return pos;
     }
 
@@ -1102,10 +1100,8 @@ public class JsonDataRead : MonoSingleton<JsonDataRead>
         Debug.Log(faceTexName);
         // faceTexName must already be set by the binary POST or FaceTokenV3POST. If it is null,
         // Split throws here.
-        string[] f = faceTexName.Split('.');
-        string name = f[0]+".txt";
         // faceValue was reset when this image was uploaded, so the file holds this reply's points.
-        WriteTxt(name, faceValue);
+        WriteTxt(faceTexName.Split('.')[0] + ".txt", faceValue);
     }
 
     /// <summary>

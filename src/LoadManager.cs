@@ -33,8 +33,7 @@ public class LoadManager : MonoBehaviour{
     public static string _loadPath{
         get
         {
-            string path = "file://" + Application.persistentDataPath;
-            return path;
+            return "file://" + Application.persistentDataPath;
         }
     }
 
@@ -50,30 +49,26 @@ public class LoadManager : MonoBehaviour{
 
     public static string Path{
         get{
-            string path = _loadPath + "/assets/";
-            return path;
+            return _loadPath + "/assets/";
         }
     }
 
     
     public static string PathCloth{
         get{
-            string path = _loadPath + "/config/clothConfig.json";
-            return path;
+            return _loadPath + "/config/clothConfig.json";
         }
     }
 
     public static string PathFace{
         get{
-            string path = _loadPath + "/config/faceConfig.json";
-            return path;
+            return _loadPath + "/config/faceConfig.json";
         }
     }
 
     public static string PathMusic{
         get{
-            string path = _loadPath + "/config/musicConfig.json";
-            return path;
+            return _loadPath + "/config/musicConfig.json";
         }
     }
 

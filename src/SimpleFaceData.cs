@@ -136,36 +136,31 @@ public class SimpleFaceData : MonoBehaviour {
 			if(v < similarityValue_Face || similarityValue_FaceName == null){
 				similarityValue_Face = v;
 				// The ".assetbundle" suffix gives ModelName a dot to split on.
-				string headName = faceconfigData[i].Trim()+".assetbundle";
-				similarityValue_FaceName = headName;
+				similarityValue_FaceName = faceconfigData[i].Trim() + ".assetbundle";
 			}
 			v= FaceplusplusDataHandle.Instance.GetLikeInfoByEye(fi.Value.trans,fi1.Value.trans);
 			Debug.Log("Eye="+v);
 			if(v < similarityValue_Eye || similarityValue_EyeName == null){
 				similarityValue_Eye = v;
-				 string headName =faceconfigData[i].Trim()+".assetbundle";
-				similarityValue_EyeName = headName;
+				similarityValue_EyeName = faceconfigData[i].Trim() + ".assetbundle";
 			}
 			v= FaceplusplusDataHandle.Instance.GetLikeInfoByEyebrow(fi.Value.trans,fi1.Value.trans);
 			Debug.Log("Eyebrow="+v);
 			if(v < similarityValue_Eyebrow || similarityValue_EyebrowName == null){
 				similarityValue_Eyebrow = v;
-				string  headName = faceconfigData[i].Trim()+".assetbundle";
-				similarityValue_EyebrowName = headName;
+				similarityValue_EyebrowName = faceconfigData[i].Trim() + ".assetbundle";
 			}
 			v= FaceplusplusDataHandle.Instance.GetLikeInfoByMouth(fi.Value.trans,fi1.Value.trans);
 			Debug.Log("Mouth="+v);
 			if(v < similarityValue_Mouth || similarityValue_MouthName == null){
 				similarityValue_Mouth = v;
-				string headName = faceconfigData[i].Trim()+".assetbundle";
-				similarityValue_MouthName = headName;
+				similarityValue_MouthName = faceconfigData[i].Trim() + ".assetbundle";
 			}
 			v= FaceplusplusDataHandle.Instance.GetLikeInfoByNose(fi.Value.trans,fi1.Value.trans);
 			Debug.Log("**********Nose="+v);
 			if(v < similarityValue_Nose || similarityValue_NoseName == null){
 				similarityValue_Nose = v;
-				string headName = faceconfigData[i].Trim()+".assetbundle";
-				similarityValue_NoseName = headName;
+				similarityValue_NoseName = faceconfigData[i].Trim() + ".assetbundle";
 			}
 
 			
@@ -209,9 +204,8 @@ public class SimpleFaceData : MonoBehaviour {
     /// without a dot throws; text after a second dot is dropped.
     /// </summary>
     string ModelName(string mName, string wg) {
-        string[] sArray = mName.Split(new char[1] { '.' });
-        mName = sArray[0] + wg + sArray[1];
-        return mName;
+        string[] sArray = mName.Split('.');
+        return sArray[0] + wg + sArray[1];
     }
 
     IEnumerator LoadHead(String url){

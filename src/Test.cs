@@ -49,8 +49,7 @@ public class Test : MonoBehaviour
     {
         get
         {
-            string appPath = "file://" + Application.persistentDataPath;
-            return appPath;
+            return "file://" + Application.persistentDataPath;
         }
     }
 
